@@ -24,7 +24,7 @@ namespace AppLimit.NetSparkle
                 return x.Build.CompareTo(y.Build);
             }
 
-            return 1;
+            return x.Major != y.Major ? x.Major.CompareTo(y.Major) : x.Minor.CompareTo(y.Minor);
         }
     }
 }
