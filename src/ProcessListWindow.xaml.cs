@@ -29,6 +29,7 @@ namespace AppLimit.NetSparkle
         public ProcessListWindow(int processId) : this()
         {
             ParentID = processId;
+            GetProcessListButSelf();
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)
@@ -67,7 +68,6 @@ namespace AppLimit.NetSparkle
                     System.Diagnostics.Process pro = Pros[i];
                     pro.Kill();
                     pro.WaitForExit(2 * 1000);
-                    break;
                 }
             }
         }
