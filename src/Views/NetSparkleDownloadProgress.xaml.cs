@@ -141,6 +141,13 @@ namespace AppLimit.NetSparkle.Views
             base.ShowDialog();
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            if (webClient != null)
+                webClient.Dispose();
+        }
+
         /// <summary>
         /// 取回應用程式的安裝目錄(eg:(HKLM)SOFTWARE\RENBELIX Development Tools\SpecDesigner_2.0)
         /// </summary>
@@ -148,7 +155,7 @@ namespace AppLimit.NetSparkle.Views
         /// <returns>安裝目錄字串</returns>
         public static string GetInstallDir(string version)
         {
-            System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex("(\\d\\.\\d)");
+            System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex("(\\d+\\.\\d+)");
             string VersionNumber = string.Empty;
             if (reg.IsMatch(version))
             {
@@ -161,6 +168,7 @@ namespace AppLimit.NetSparkle.Views
 
             if (regkey == null) return null;
             var RegValue = regkey.GetValue("InstallDir") as string;
+            regkey.Close();
             return RegValue;
         }
     }
