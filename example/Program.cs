@@ -1,5 +1,7 @@
 using System;
+using System.Threading;
 using System.Windows;
+using System.Windows.Threading;
 using AppLimit.NetSparkle;
 
 namespace Example
@@ -29,6 +31,8 @@ namespace Example
                 ReleaseNotesLink = args.Length > 3 ? args[3] : null
             };
 
+            // no Application.Run here: without this, the download's events would come on pool threads
+            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext());
             new Sparkle().ShowUpdate(item);
         }
     }
