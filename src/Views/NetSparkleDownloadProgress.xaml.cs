@@ -159,8 +159,8 @@ namespace AppLimit.NetSparkle.Views
             string VersionNumber = string.Empty;
             if (reg.IsMatch(version))
             {
-                System.Text.RegularExpressions.MatchCollection mcolor = reg.Matches(version);
-                VersionNumber = mcolor[0].Groups[0].Value;
+                System.Text.RegularExpressions.MatchCollection matches = reg.Matches(version);
+                VersionNumber = matches[0].Groups[0].Value;
             }
             if (string.IsNullOrWhiteSpace(VersionNumber)) throw new FormatException();
             var SubKey = string.Format("SOFTWARE\\{0}\\{2}_{1}", "RENBELIX Development Tools", VersionNumber, "SpecDesigner");
